@@ -11,8 +11,7 @@ internal static class Util
     /// <returns>Path point to a folder</returns>
     public static bool PathIsFolder(string path)
     {
-        FileInfo fileInfo = new FileInfo(path);
         // Returns true only when the path exists and is a folder.
-        return fileInfo.Attributes.HasFlag(FileAttributes.Directory);
+        return Directory.Exists(path);
     }
 }

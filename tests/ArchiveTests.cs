@@ -58,4 +58,15 @@ public class ArchiveTests
         Archive.Create(Path.Combine(root, "sys.arc"), folder);
         Assert.Equal([kept], ReadNames("sys.arc", folder));
     }
+
+    [Fact]
+    public void MainSkipsMissingPathAndFileButPacksFolderAfterThem()
+    {
+        string folder = NewFolder("sys", ("a.bin", 3));
+        File.WriteAllText(Path.Combine(root, "file.txt"), "x");
+        Program.Main([Path.Combine(root, "missing"), Path.Combine(root, "file.txt"), folder]);
+        Assert.False(File.Exists(Path.Combine(root, "missing.arc")));
+        Assert.False(File.Exists(Path.Combine(root, "file.txt.arc")));
+        Assert.Equal(["a.bin"], ReadNames("sys.arc", folder));
+    }
 }
