@@ -44,13 +44,12 @@ internal static class Archive
         // Write file count
         arcHeadWriter.Write(entries.Count);
 
-        Encoding unicode = Encoding.GetEncoding("utf-8");
         uint cumSize = 0;
 
         // file name Unicode、offset、file size、zero and unknown fields
         foreach (var entry in entries)
         {
-            byte[] nameBytes = unicode.GetBytes(entry.Name);
+            byte[] nameBytes = Encoding.UTF8.GetBytes(entry.Name);
             arcHeadWriter.Write(nameBytes);
 
             // Pads the name to 96 bytes so each record stays 128 bytes: 96 name, 4 offset, 4 size,
