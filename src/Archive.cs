@@ -54,10 +54,10 @@ internal static class Archive
 
             // Pads the name to 96 bytes so each record stays 128 bytes: 96 name, 4 offset, 4 size,
             // 24 zero.
-            int placehold = 96 - nameBytes.Length;
-            if (placehold > 0)
+            int padding = 96 - nameBytes.Length;
+            if (padding > 0)
             {
-                arcHeadWriter.Write(new byte[placehold]);
+                arcHeadWriter.Write(new byte[padding]);
             }
 
             // Offsets count from the start of the data area, not the file. Sizes 10 and 20 give
