@@ -19,10 +19,10 @@ internal static class Archive
     public static void Create(string filePath, string folderPath)
     {
         using Stream arcStream = File.Create(filePath);
-        using BinaryWriter arcHeadWriter = new BinaryWriter(arcStream);
+        using BinaryWriter arcWriter = new BinaryWriter(arcStream);
         // Write header
         byte[] magic = Encoding.ASCII.GetBytes("BURIKO ARC20");
-        arcHeadWriter.Write(magic);
+        arcWriter.Write(magic);
 
         List<Entry> entries = [];
         foreach (string entryPath in Directory.EnumerateFiles(folderPath))
@@ -42,7 +42,7 @@ internal static class Archive
         }
 
         // Write file count
-        arcHeadWriter.Write(entries.Count);
+        arcWriter.Write(entries.Count);
 
         uint cumSize = 0;
 
@@ -50,27 +50,27 @@ internal static class Archive
         foreach (var entry in entries)
         {
             byte[] nameBytes = Encoding.UTF8.GetBytes(entry.Name);
-            arcHeadWriter.Write(nameBytes);
+            arcWriter.Write(nameBytes);
 
             // Pads the name to 96 bytes so each record stays 128 bytes: 96 name, 4 offset, 4 size,
             // 24 zero.
             int padding = 96 - nameBytes.Length;
             if (padding > 0)
             {
-                arcHeadWriter.Write(new byte[padding]);
+                arcWriter.Write(new byte[padding]);
             }
 
             // Offsets count from the start of the data area, not the file. Sizes 10 and 20 give
             // offsets 0 and 10.
-            arcHeadWriter.Write(cumSize);
-            arcHeadWriter.Write(entry.Size);
+            arcWriter.Write(cumSize);
+            arcWriter.Write(entry.Size);
 
-            arcHeadWriter.Write(0);
-            arcHeadWriter.Write(0);
-            arcHeadWriter.Write(0);
-            arcHeadWriter.Write(0);
-            arcHeadWriter.Write(0);
-            arcHeadWriter.Write(0);
+            arcWriter.Write(0);
+            arcWriter.Write(0);
+            arcWriter.Write(0);
+            arcWriter.Write(0);
+            arcWriter.Write(0);
+            arcWriter.Write(0);
 
             cumSize += entry.Size;
         }
@@ -81,9 +81,9 @@ internal static class Archive
             // Data must follow the same entry order as the table, or the offsets point at the
             // wrong bytes.
             byte[] buffer = File.ReadAllBytes(entry.Path);
-            arcHeadWriter.Write(buffer);
+            arcWriter.Write(buffer);
         }
-        arcHeadWriter.Flush();
+        arcWriter.Flush();
     }
 
     // Struct for file entry
